@@ -1,0 +1,9 @@
+using System;
+
+[Serializable]
+public enum DofQualitySetting
+{
+	Low = 0,
+	Medium = 1,
+	High = 2,
+}

@@ -1,0 +1,8 @@
+using System;
+
+[Serializable]
+public enum EdgeDetectMode
+{
+	Thin = 0,
+	Thick = 1,
+}
