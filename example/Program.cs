@@ -86,7 +86,7 @@ public class Scene
 
 	static string F(float value) => value.ToString("0.###;-0.###;0", CultureInfo.InvariantCulture);
 
-	static string Shown(Transform pedal) => pedal.renderer.material.mainTexture.name;
+	public static string Shown(Transform pedal) => pedal.renderer.material.mainTexture.name;
 
 	static Texture Blank(string name) => new Texture { name = name };
 

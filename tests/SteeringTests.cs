@@ -7,8 +7,6 @@ using Xunit;
 // Each test plays frames through the example's Scene, which does Unity's part as the program does.
 public class JobTests
 {
-	static string Shown(UnityEngine.Transform pedal) => pedal.renderer.material.mainTexture.name;
-
 	[Fact]
 	public void SteeringOnDesktopTurnsWhileDraggedAndSpringsBackWhenReleased()
 	{
@@ -71,24 +69,24 @@ public class JobTests
 		Assert.Equal(0.15f, SteeringBAckup.steeringInput, 4);
 		scene.Frame("touch 0 ended 300 200 touch 1 stationary 1150 150");
 		Assert.Equal(0.01f, SteeringBAckup.forwardInput, 4);
-		Assert.Equal("accelPress", Shown(scene.Backup.accelerator));
+		Assert.Equal("accelPress", Scene.Shown(scene.Backup.accelerator));
 		scene.Frame("");
 		Assert.Equal(-86, scene.Backup.GetAngle(), 3);
 		Assert.Equal(0, SteeringBAckup.forwardInput);
-		Assert.Equal("accelUp", Shown(scene.Backup.accelerator));
+		Assert.Equal("accelUp", Scene.Shown(scene.Backup.accelerator));
 		scene.Frame("touch 2 stationary 1000 120");
 		Assert.Equal(1, SteeringBAckup.breakInput);
-		Assert.Equal("breaksPress", Shown(scene.Backup.breaks));
+		Assert.Equal("breaksPress", Scene.Shown(scene.Backup.breaks));
 		scene.Frame("");
 		Assert.Equal(0, SteeringBAckup.breakInput);
-		Assert.Equal("breaksUp", Shown(scene.Backup.breaks));
+		Assert.Equal("breaksUp", Scene.Shown(scene.Backup.breaks));
 		scene.Frame("touch 3 began 850 120");
 		scene.Frame("touch 3 stationary 850 120");
 		Assert.Equal(-1, SteeringBAckup.gearInput);
-		Assert.Equal("gearReverse", Shown(scene.Backup.gear));
+		Assert.Equal("gearReverse", Scene.Shown(scene.Backup.gear));
 		scene.Frame("touch 4 began 850 120");
 		Assert.Equal(1, SteeringBAckup.gearInput);
-		Assert.Equal("gearFoward", Shown(scene.Backup.gear));
+		Assert.Equal("gearFoward", Scene.Shown(scene.Backup.gear));
 	}
 
 	[Fact]
