@@ -53,9 +53,13 @@ public class JobTests
 		for (int i = 0; i < 10; i++) scene.Frame("mouse 600 600");
 		Assert.Equal(0, SteeringBAckup.forwardInput);
 		Assert.Equal(0, SteeringBAckup.breakInput);
-		scene.Frame("mouse 850 120");
+		scene.Frame("mouse 850 120 down");
+		Assert.Equal(-1, SteeringBAckup.gearInput);
+		scene.Frame("up");
 		Assert.Equal(-1, SteeringBAckup.gearInput);
 		scene.Frame("");
+		Assert.Equal(-1, SteeringBAckup.gearInput);
+		scene.Frame("down");
 		Assert.Equal(1, SteeringBAckup.gearInput);
 	}
 

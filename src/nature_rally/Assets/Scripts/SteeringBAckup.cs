@@ -178,7 +178,7 @@ public class SteeringBAckup : MonoBehaviour {
 		
 		if(breaksRect.Contains(new Vector2(Input.mousePosition.x, Screen.height-Input.mousePosition.y))) breakInput = 1; else breakInput = 0;
 		
-		if(gearRect.Contains(new Vector2(Input.mousePosition.x, Screen.height-Input.mousePosition.y))) if(gearInput > 0) gearInput = -1; else gearInput = 1;
+		if(gearRect.Contains(new Vector2(Input.mousePosition.x, Screen.height-Input.mousePosition.y)) && Input.GetMouseButtonDown(0)) if(gearInput > 0) gearInput = -1; else gearInput = 1;
 		
 		steeringInput = -wheelAngle/maximumAngle;
 	}
