@@ -117,8 +117,7 @@ public class SteeringBAckup : MonoBehaviour {
 			}
 		}
 		// Rotate the wheel.
-		float z = -wheelAngle;
-		gameObject.transform.localEulerAngles = new Vector3(gameObject.transform.localEulerAngles.x, gameObject.transform.localEulerAngles.y, z = z);
+		gameObject.transform.localEulerAngles = new Vector3(gameObject.transform.localEulerAngles.x, gameObject.transform.localEulerAngles.y, -wheelAngle);
 	}
 	
 	public void  ForComputerSteering (){
@@ -163,8 +162,7 @@ public class SteeringBAckup : MonoBehaviour {
 		}
 		// Rotate the wheel.
 		
-		float z = -wheelAngle;
-		gameObject.transform.localEulerAngles = new Vector3(gameObject.transform.localEulerAngles.x, gameObject.transform.localEulerAngles.y, z = z);
+		gameObject.transform.localEulerAngles = new Vector3(gameObject.transform.localEulerAngles.x, gameObject.transform.localEulerAngles.y, -wheelAngle);
 	}
 	
 	public void  ForComputerInput () {

@@ -84,8 +84,7 @@ public class steering : MonoBehaviour {
 			}
 		}
 		// Rotate the wheel.
-		float z = -wheelAngle;
-		gameObject.transform.localEulerAngles = new Vector3(gameObject.transform.localEulerAngles.x, gameObject.transform.localEulerAngles.y, z = z);
+		gameObject.transform.localEulerAngles = new Vector3(gameObject.transform.localEulerAngles.x, gameObject.transform.localEulerAngles.y, -wheelAngle);
 		
 		steeringInput = -wheelAngle/maximumAngle; 
 	}
@@ -131,8 +130,7 @@ public class steering : MonoBehaviour {
 		}
 		// Rotate the wheel.
 		
-		float z = -wheelAngle;
-		gameObject.transform.localEulerAngles = new Vector3(gameObject.transform.localEulerAngles.x, gameObject.transform.localEulerAngles.y, z = z);
+		gameObject.transform.localEulerAngles = new Vector3(gameObject.transform.localEulerAngles.x, gameObject.transform.localEulerAngles.y, -wheelAngle);
 	
 		steeringInput = Mathf.Clamp( Input.GetAxis("Horizontal"), -1.0f, 1.0f);
 	}
