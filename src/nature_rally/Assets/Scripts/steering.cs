@@ -91,14 +91,12 @@ public class steering : MonoBehaviour {
 	
 	public void  ForComputerSteering (){
 		if (wheelBeingHeld){
-			Vector2 v;
-			v = new Vector2();
-			v = Input.mousePosition;
+			Vector2 mousePosition = Input.mousePosition;
 			
-			float angle = Vector2.Angle(Vector2.up, v-wheelCenter);
+			float angle = Vector2.Angle(Vector2.up, mousePosition-wheelCenter);
 			
-			if (Vector2.Distance(v, wheelCenter) > 20){
-				if (v.x > wheelCenter.x) wheelAngle -= (angle - wheelTempAngle);
+			if (Vector2.Distance(mousePosition, wheelCenter) > 20){
+				if (mousePosition.x > wheelCenter.x) wheelAngle -= (angle - wheelTempAngle);
 				else wheelAngle += (angle - wheelTempAngle);
 			}
 
