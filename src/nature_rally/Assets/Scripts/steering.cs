@@ -39,8 +39,7 @@ public class steering : MonoBehaviour {
 	
 	public void  ForMobileSteering (){
 		if (wheelBeingHeld){
-			Vector2 currentTouch;
-			currentTouch = new Vector2();
+			Vector2 currentTouch = new Vector2();
 			for (int i = 0; i < Input.touchCount; ++i) {
 				if (Input.GetTouch(i).fingerId == touchId) {
 					currentTouch = Input.GetTouch(i).position;
