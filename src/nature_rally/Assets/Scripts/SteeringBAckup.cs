@@ -25,8 +25,8 @@ public class SteeringBAckup : MonoBehaviour {
 	private Rect accelRect;
 	private Rect breaksRect;
 	private Rect gearRect;
-	private float currentAccelTouch;
-	private float currentBreakTouch;
+	private int currentAccelTouch;
+	private int currentBreakTouch;
 
 	//  input
 	[System.NonSerialized]
@@ -212,13 +212,13 @@ public class SteeringBAckup : MonoBehaviour {
 			}
 		}
 		
-		if(currentAccelTouch >= Input.touchCount || Input.GetTouch((int)currentAccelTouch).phase == TouchPhase.Ended || !accelRect.Contains(new Vector2(Input.GetTouch((int)currentAccelTouch).position.x, Screen.height-Input.GetTouch((int)currentAccelTouch).position.y))){
+		if(currentAccelTouch >= Input.touchCount || Input.GetTouch(currentAccelTouch).phase == TouchPhase.Ended || !accelRect.Contains(new Vector2(Input.GetTouch(currentAccelTouch).position.x, Screen.height-Input.GetTouch(currentAccelTouch).position.y))){
 			forwardInput -= 0.1f;
 			forwardInput = Mathf.Clamp(forwardInput, 0.0f, 1.0f);
 			accelerator.renderer.material.mainTexture = accelUp;
 		}
 		
-		if(breakInput == 1) if(currentBreakTouch >= Input.touchCount || Input.GetTouch((int)currentBreakTouch).phase == TouchPhase.Ended || !breaksRect.Contains(new Vector2(Input.GetTouch((int)currentBreakTouch).position.x, Screen.height-Input.GetTouch((int)currentBreakTouch).position.y))){
+		if(breakInput == 1) if(currentBreakTouch >= Input.touchCount || Input.GetTouch(currentBreakTouch).phase == TouchPhase.Ended || !breaksRect.Contains(new Vector2(Input.GetTouch(currentBreakTouch).position.x, Screen.height-Input.GetTouch(currentBreakTouch).position.y))){
 			breakInput = 0;
 			breaks.renderer.material.mainTexture = breaksUp;
 		}
